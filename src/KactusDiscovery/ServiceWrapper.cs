@@ -8,7 +8,7 @@ namespace KactusDiscovery
 
 		public ServiceWrapper(string valueA, string valueB)
 		{
-			ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
+			ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.Transport),
 				"net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name);
 			Channel = factory.CreateChannel();
 		}

@@ -158,7 +158,7 @@ namespace KEdFactoServer
 		public static ServiceHost Abrir(int pPuerto)
 		{
 			ServiceHost host = new ServiceHost(typeof(KEdFactoWCF));
-			host.AddServiceEndpoint(typeof(IKEdFactoWCF), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + pPuerto + "/IKEdFactoWCF");
+			host.AddServiceEndpoint(typeof(IKEdFactoWCF), new NetTcpBinding(SecurityMode.Transport), "net.tcp://localhost:" + pPuerto + "/IKEdFactoWCF");
 			host.Open();
 			return host;
 		}
